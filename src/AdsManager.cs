@@ -48,6 +48,11 @@ public class AdsManager : MonoBehaviour
 	void Update()
 	{
 	}
+	void OnDestroy()
+	{
+		// The video ad outlives this scene: a reloaded scene's reward must not reach this destroyed one.
+		rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+	}
 
 	public void ShowInterstitialAds(bool bUseAdmob = true)
 	{
