@@ -64,24 +64,15 @@ namespace GoogleMobileAds.Api
         public double Amount;
     }
 
-    public class InterstitialAd
+    // What both kinds of ad do: a load succeeds; a show of a loaded ad opens, closes and uses it up.
+    public class Ad
     {
         public event EventHandler<EventArgs> OnAdLoaded;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdClosed;
         public event EventHandler<EventArgs> OnAdLeavingApplication;
-        private bool loaded;
-
-        public InterstitialAd(string adUnitId)
-        {
-        }
-
-        public void LoadAd(AdRequest request)
-        {
-            loaded = true;
-            Raise(OnAdLoaded);
-        }
+        protected bool loaded;
 
         public bool IsLoaded()
         {
@@ -94,16 +85,22 @@ namespace GoogleMobileAds.Api
             {
                 loaded = false;
                 Raise(OnAdOpening);
+                Showing();
                 Raise(OnAdClosed);
             }
         }
 
-        public void Destroy()
+        protected virtual void Showing()
         {
-            loaded = false;
         }
 
-        private void Raise(EventHandler<EventArgs> handler)
+        protected void Load()
+        {
+            loaded = true;
+            Raise(OnAdLoaded);
+        }
+
+        protected void Raise(EventHandler<EventArgs> handler)
         {
             if (handler != null)
             {
@@ -112,17 +109,28 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class RewardBasedVideoAd
+    public class InterstitialAd : Ad
+    {
+        public InterstitialAd(string adUnitId)
+        {
+        }
+
+        public void LoadAd(AdRequest request)
+        {
+            Load();
+        }
+
+        public void Destroy()
+        {
+            loaded = false;
+        }
+    }
+
+    public class RewardBasedVideoAd : Ad
     {
         private static RewardBasedVideoAd instance = new RewardBasedVideoAd();
-        public event EventHandler<EventArgs> OnAdLoaded;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-        public event EventHandler<EventArgs> OnAdOpening;
         public event EventHandler<EventArgs> OnAdStarted;
         public event EventHandler<Reward> OnAdRewarded;
-        public event EventHandler<EventArgs> OnAdClosed;
-        public event EventHandler<EventArgs> OnAdLeavingApplication;
-        private bool loaded;
 
         public static RewardBasedVideoAd Instance
         {
@@ -131,38 +139,18 @@ namespace GoogleMobileAds.Api
 
         public void LoadAd(AdRequest request, string adUnitId)
         {
-            loaded = true;
-            Raise(OnAdLoaded);
+            Load();
         }
 
-        public bool IsLoaded()
+        protected override void Showing()
         {
-            return loaded;
-        }
-
-        public void Show()
-        {
-            if (loaded)
+            Raise(OnAdStarted);
+            if (OnAdRewarded != null)
             {
-                loaded = false;
-                Raise(OnAdOpening);
-                Raise(OnAdStarted);
-                if (OnAdRewarded != null)
-                {
-                    Reward reward = new Reward();
-                    reward.Type = "revive";
-                    reward.Amount = 1;
-                    OnAdRewarded(this, reward);
-                }
-                Raise(OnAdClosed);
-            }
-        }
-
-        private void Raise(EventHandler<EventArgs> handler)
-        {
-            if (handler != null)
-            {
-                handler(this, EventArgs.Empty);
+                Reward reward = new Reward();
+                reward.Type = "revive";
+                reward.Amount = 1;
+                OnAdRewarded(this, reward);
             }
         }
     }
