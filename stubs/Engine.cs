@@ -57,13 +57,7 @@ namespace UnityEngine
             {
                 return;
             }
-            GameObject gameObject = obj as GameObject;
-            if (ReferenceEquals(gameObject, null))
-            {
-                obj.destroyed = true;
-                ((Component)obj).gameObject.components.Remove((Component)obj);
-                return;
-            }
+            GameObject gameObject = (GameObject)obj;
             foreach (Transform child in gameObject.transform.children.ToArray())
             {
                 DestroyImmediate(child.gameObject);

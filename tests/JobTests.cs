@@ -244,8 +244,8 @@ public class JobTests
 
         game = Play.Start();
         Program.Do("OnHelpButton");
-        Assert.Equal("Deutsch", GameScene.game.helpPanel.GetComponent<HelpCanvasScript>().languageDropDown.options[4].text);
-        Assert.Equal(4, game.helpPanel.GetComponent<HelpCanvasScript>().languageDropDown.value);
+        dropdown = game.helpPanel.GetComponent<HelpCanvasScript>().languageDropDown;
+        Assert.Equal("Deutsch", dropdown.options[dropdown.value].text);
     }
 
     [Fact]
@@ -296,6 +296,7 @@ public class JobTests
         Assert.Contains("starNumlabel: 50", first[0]);
         Assert.Contains("starNumlabel: 30", first[1]);
         Assert.Contains("starNumlabel: 30", Run(folder, "OnStartButton\n"));
+        Directory.Delete(folder, true);
     }
 
     [Fact]
