@@ -50,8 +50,9 @@ public class AdsManager : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		// The video ad outlives this scene: a reloaded scene's reward must not reach this destroyed one.
+		// The video ad outlives this scene: a reloaded scene's reward and reload must not reach this destroyed one.
 		rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
+		rewardBasedVideo.OnAdClosed -= HandleRewardBasedVideoClosed;
 	}
 
 	public void ShowInterstitialAds(bool bUseAdmob = true)
@@ -102,6 +103,8 @@ public class AdsManager : MonoBehaviour
 			interstitial.Show ();
 			interstitial = new InterstitialAd (admobInterstitialUIDAndroid);
 			interstitial.LoadAd (CreateAdmobAdRequest ());
+		} else {
+			RequestAdmobInterstitialAds ();
 		}
 	}
 	private void ShowAdmobRewardVideoAds(){
@@ -198,6 +201,7 @@ public class AdsManager : MonoBehaviour
 	public void HandleRewardBasedVideoClosed(object sender, EventArgs args)
 	{
 		print("HandleRewardBasedVideoClosed event received");
+		RequestAdmobRewardVideoAds ();
 	}
 	public void HandleRewardBasedVideoRewarded(object sender, Reward args)
 	{

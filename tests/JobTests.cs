@@ -154,6 +154,10 @@ public class JobTests
         Assert.True(game.mainUi.activeSelf);
         Assert.EndsWith("：3", game.topLevelLabel.text);
         Assert.Equal(0, dm.Star);
+
+        Play.EndBoard();
+        Program.Do("ShowRewardedVideoAds true");
+        Assert.EndsWith("：4", game.topLevelLabel.text);
     }
 
     [Fact]
