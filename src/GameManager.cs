@@ -148,8 +148,8 @@ public class GameManager : MonoBehaviour
             }
         }
 
-        // Input is taken only outside the menu, while no deletion coroutine runs, and when the
-        // pointer is not over UI. This keeps button taps from also hitting the stars under them.
+        // Input is taken only outside the menu, while no deletion or spawning coroutine runs, and when
+        // the pointer is not over UI. This keeps button taps from also hitting the stars under them.
         if (startMenuPanel.activeSelf == false/*判断是否在菜单界面*/
                 && (isBeingDelete == false) && Input.GetMouseButtonDown(0)
                 && !EventSystem.current.IsPointerOverGameObject()/*用于判断鼠标是否在ui上*/)
@@ -211,6 +211,7 @@ public class GameManager : MonoBehaviour
     {
         // Row i = 0 is the bottom row, because screen y grows upward. Stars start 5 world units
         // above their target so updatePosition can move them into place.
+        isBeingDelete = true;
         for (int i = 0; i < rowNum; ++i)
         {
             for (int j = 0; j < colNum; ++j)
@@ -231,6 +232,7 @@ public class GameManager : MonoBehaviour
                 yield return new WaitForSeconds(delaySeconds);
             }
         }
+        isBeingDelete = false;
     }
 
     //刷新物体
@@ -238,6 +240,8 @@ public class GameManager : MonoBehaviour
     {
         // Only cells that hold a star now are refilled. Empty cells stay empty, so the board keeps
         // its shape and only the colours are re-rolled.
+        isBeingDelete = true;
+        selectedList.Clear();
         int[,] dirtyArray = new int[rowNum, colNum];
         for (int i = 0; i < rowNum; i++)
         {
@@ -286,6 +290,7 @@ public class GameManager : MonoBehaviour
                 }
             }
         }
+        isBeingDelete = false;
     }
 
     //根据索引获取星星位置,位置转换
@@ -318,7 +323,10 @@ public class GameManager : MonoBehaviour
 
         // AudioSource slots are used by index: 0 for combo, 1 for delete, 2 for ready. The
         // component order on this object must match.
-        GetComponents<AudioSource>()[2].PlayOneShot(readyClip);
+        if (playMusic)
+        {
+            GetComponents<AudioSource>()[2].PlayOneShot(readyClip);
+        }
 
         // The level banner slides in and then out. Stars are created only after it has left, and
         // the banner is put back at its saved position for the next level.
@@ -506,7 +514,7 @@ public class GameManager : MonoBehaviour
                 LeanTween.moveLocalX(passImage, -preMidLabelsPos.x, .8f).setDelay(.8f).setOnComplete(() =>
                 {
                     //动画完成，复原位置
-                    passImage.transform.localPosition = new Vector2(preMidLabelsPos.x, passImage.transform.position.y);
+                    passImage.transform.localPosition = new Vector2(preMidLabelsPos.x, passImage.transform.localPosition.y);
                 });
             });
         }
@@ -755,6 +763,7 @@ public class GameManager : MonoBehaviour
             {
                 GameObject s = (GameObject)selectedList.Dequeue();
                 s.GetComponent<Star>().selected = false;
+                s.transform.localScale = new Vector3(1f, 1f, 1f);
             }
             selectedList.Clear();
         }
@@ -1169,7 +1178,7 @@ public class GameManager : MonoBehaviour
     //刷新道具
     public void OnUseRefresh()
     {
-        if (IsEnded())
+        if (IsEnded() || isBeingDelete)
         {
             return;
         }

@@ -30,6 +30,18 @@ public class JobTests
         Assert.EndsWith("：1000", game.topTargetLabel.text);
         Assert.EndsWith("：" + dm.historyHighestScore, game.highestScoreLabel.text);
         Assert.Equal("100", game.starNumlabel.text);
+
+        // A tap while the stars are still coming in leaves no star over a hole.
+        Host.LoadScene("Game", GameScene.Build);
+        Program.Settle();
+        GameScene.game.OnStartButton();
+        while (Play.Count() < 25)
+        {
+            Play.Frames(1);
+        }
+        Play.BottomLeftGroup();
+        Play.Tap(0, 0);
+        Assert.True(Play.NoStarOverAHole());
     }
 
     [Fact]
@@ -78,6 +90,13 @@ public class JobTests
         Assert.Equal(1.1f, Play.StarAt(first[0], first[1]).transform.localScale.x);
         Play.Tap(first[0], first[1]);
         Assert.Equal(100 - firstGroup.Count, Play.Count());
+
+        // A refresh drops the selection, and the next tap selects anew.
+        int[] third = Play.Pair(Program.Board());
+        Play.Tap(third[0], third[1]);
+        Program.Do("OnUseRefresh");
+        Play.Tap(third[0], third[1]);
+        Assert.Equal(1.1f, Play.StarAt(third[0], third[1]).transform.localScale.x);
     }
 
     [Fact]
@@ -184,14 +203,14 @@ public class JobTests
     [Fact]
     public void RefreshRenewsTheStarsAndKeepsEmptyCellsEmpty()
     {
-        Play.Start(50);
+        Play.Start(70);
         int[] cell = Play.Pair(Program.Board());
         Play.Tap(cell[0], cell[1]);
         int[,] before = Program.Board();
         Star[] old = Object.FindObjectsOfType<Star>();
 
         Program.Do("OnUseRefresh");
-        Assert.Equal(30, dm.Star);
+        Assert.Equal(50, dm.Star);
         int[,] after = Program.Board();
         for (int i = 0; i < 10; i++)
         {
@@ -201,6 +220,20 @@ public class JobTests
             }
         }
         Assert.All(old, delegate(Star star) { Assert.True(star == null); });
+
+        // Neither a tap while the new stars come in nor a refresh while a group clears leaves a
+        // star over a hole; that refresh is refused and costs nothing.
+        GameScene.game.OnUseRefresh();
+        Play.Frames(20);
+        Play.BottomLeftGroup();
+        Play.Tap(0, 0);
+        Assert.True(Play.NoStarOverAHole());
+        Play.BottomLeftGroup();
+        Host.Press(24, 24);
+        Play.Frames(1);
+        Program.Do("OnUseRefresh");
+        Assert.True(Play.NoStarOverAHole());
+        Assert.Equal(30, dm.Star);
     }
 
     [Fact]

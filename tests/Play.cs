@@ -98,6 +98,38 @@ public static class Play
         Tap(9, 9);
     }
 
+    // Runs frames without waiting for what is under way to end.
+    public static void Frames(int count)
+    {
+        for (int f = 0; f < count; f++)
+        {
+            Host.RunFrame(Program.FrameSeconds);
+        }
+    }
+
+    // Whether every star stands on the bottom row or on another star.
+    public static bool NoStarOverAHole()
+    {
+        int[,] board = Program.Board();
+        for (int i = 1; i < 10; i++)
+        {
+            for (int j = 0; j < 10; j++)
+            {
+                if (board[i, j] >= 0 && board[i - 1, j] < 0)
+                {
+                    return false;
+                }
+            }
+        }
+        return true;
+    }
+
+    // Colours three in a row at the bottom left, and no other group, among the stars now on the board.
+    public static void BottomLeftGroup()
+    {
+        Recolour(delegate(int i, int j) { return i == 0 && j < 3 ? 4 : (i + j) % 2; });
+    }
+
     public static string Output(Action action)
     {
         TextWriter console = Console.Out;
