@@ -108,7 +108,7 @@ public class DataManager
     }
     private JsonData GetJsonData(string file, string itemName)
     {
-        TextAsset jsonConfig = (TextAsset)Resources.Load(file) as TextAsset;
+        TextAsset jsonConfig = Resources.Load(file) as TextAsset;
         JsonData jd = JsonMapper.ToObject(jsonConfig.text);
         return jd[itemName];
     }

@@ -728,7 +728,7 @@ public class GameManager : MonoBehaviour
             {
                 // The effect takes the star's position and colour before Destroy. Stars are
                 // removed one every 0.05 s.
-                GameObject s = (GameObject)selectedList.Dequeue();
+                GameObject s = selectedList.Dequeue();
 
                 //星星消失特效
                 GameObject starParticle = Instantiate(starEffectPrefab, new Vector3(s.transform.position.x, s.transform.position.y, 0), Quaternion.identity);
@@ -761,7 +761,7 @@ public class GameManager : MonoBehaviour
             // search.
             for (int i = 0; i < count; i++)
             {
-                GameObject s = (GameObject)selectedList.Dequeue();
+                GameObject s = selectedList.Dequeue();
                 s.GetComponent<Star>().selected = false;
                 s.transform.localScale = new Vector3(1f, 1f, 1f);
             }
