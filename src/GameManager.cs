@@ -250,10 +250,9 @@ public class GameManager : MonoBehaviour
                 if (starsMatrix[i, j])
                 {
                     dirtyArray[i, j] = 1;
-                    GameObject old_gb = starsMatrix[i, j];
                     // Destroy runs at the end of the frame. The matrix slot is overwritten below
                     // in the same pass, so the old object is never read again.
-                    Destroy(old_gb);
+                    Destroy(starsMatrix[i, j]);
                 }
                 else
                 {
@@ -348,14 +347,13 @@ public class GameManager : MonoBehaviour
         // 100 px gives 100 / 115.2 = 0, so row 0. Taps outside the 10x10 area or on an empty cell
         // return null.
         int i = (int)(p.y / (STAR_HEIGHT * scaleH));
-        int test_i = i;
 
         int j = (int)(p.x / (STAR_WIDTH * scaleW));
         //判断索引是否越界：半路触摸
-        if ((test_i >= 0 && test_i < rowNum) && (j >= 0 && j < colNum) && starsMatrix[test_i, j] != null)
+        if ((i >= 0 && i < rowNum) && (j >= 0 && j < colNum) && starsMatrix[i, j] != null)
         {
 
-            return starsMatrix[test_i, j];
+            return starsMatrix[i, j];
         }
         return null;
     }
@@ -626,7 +624,6 @@ public class GameManager : MonoBehaviour
         // returns true. An empty board returns true with an empty list.
         leaveStarList.Clear();
 
-        bool isEnded = true;
         for (int i = 0; i < rowNum; i++)
         {
             for (int j = 0; j < colNum; j++)
@@ -659,7 +656,7 @@ public class GameManager : MonoBehaviour
                 leaveStarList.Add(starsMatrix[i, j]);
             }
         }
-        return isEnded;
+        return true;
     }
 
     //延时剧情
