@@ -141,7 +141,7 @@ public class DataManager
     }
     public int ReadStarNum()
     {
-        return PlayerPrefs.GetInt("starNum", 50);
+        return PlayerPrefs.GetInt("starNum", snNumGiveStar);
     }
     #endregion
 
